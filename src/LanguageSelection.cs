@@ -1,0 +1,45 @@
+using UnityEngine;
+
+/// <summary>
+/// Very simple script that lets you select between the available languages via a UIPopupList.
+/// </summary>
+
+[AddComponentMenu("NGUI/Interaction/Language Selection")]
+[RequireComponent(typeof(UIPopupList))]
+public class LanguageSelection : MonoBehaviour
+{
+	UIPopupList mList;
+
+	void Start ()
+	{
+		mList = GetComponent<UIPopupList>();
+		UpdateList();
+
+		mList.eventReceiver = gameObject;
+		mList.functionName = "OnLanguageSelection";
+	}
+
+	void UpdateList ()
+	{
+		if (Localization.instance != null && Localization.instance.languages != null)
+		{
+			mList.items.Clear();
+
+			for (int i = 0, imax = Localization.instance.languages.Length; i < imax; ++i)
+			{
+				TextAsset asset = Localization.instance.languages[i];
+				if (asset != null) mList.items.Add(asset.name);
+			}
+
+			mList.selection = Localization.instance.currentLanguage;
+		}
+	}
+
+	void OnLanguageSelection(string language)
+    {
+        if (Localization.instance != null)
+        {
+            Localization.instance.currentLanguage = language;
+        }
+    }
+}

@@ -29,6 +29,7 @@ public class CardDealToPlayerScript : MonoBehaviour {
 	}
 	
 	public void OnFinishAnimation() {
+		if (mOnCardAnimationFinishDelegate != null) mOnCardAnimationFinishDelegate();
 	}
 
 	//Reset

@@ -15,10 +15,10 @@ public class PokerTimer : MonoBehaviour
 	// Update is called once per frame
 	void Update () {
 		if (timerL != null) {
-			int tick = (int)(Time.deltaTime*10);
+			float tick = Time.deltaTime*10;
 			mAccTime += tick;
 
-			timerL.text = mAccTime + ""; 
+			timerL.text = (int)mAccTime + ""; 
 		}
 	}
 }

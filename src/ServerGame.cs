@@ -100,7 +100,7 @@ public class ServerGame : Server {
 	// Se llama cuando un cliente nos pide unirse a una mesa.
 	[RPC]
 	public void OnClientRequestJoin(NetworkMessageInfo messageInfo)	{
-		if (GameMgr.Ref.CurrentGameState == GameState.Starting) {
+		if (GameMgr.Ref.CurrentGameState == GameState.WaitingForPlayers) {
 
             Debug.Log("Player requested to join. Accepting.");
 			AcceptPlayer(messageInfo.sender);

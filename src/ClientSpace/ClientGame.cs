@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using Common;
 using ClientSpace;
-using NetStruct;
 using MyServer;
 using UnityEngine.Cloud.Analytics;
 

@@ -56,7 +56,7 @@ namespace MyServer {
 			int count = 0, num2 = 0;
 			Card card;
 			
-			foreach (Card c in mCards) {
+			foreach (Card c in mCards.ToArray()) {
                 num2 = UnityEngine.Random.Range(0, mCards.Count - 1);
                 card = mCards[num2];
 				mCards[num2] = mCards[count];

@@ -1,0 +1,7 @@
+namespace Common
+{
+    public enum CardState
+    {
+        InDeck, Covered, Uncovered
+    }
+}

@@ -1,0 +1,7 @@
+namespace Common
+{
+    public enum CardSuit
+    {
+        Trebol, Diamante, Corazon, Pica
+    }
+}

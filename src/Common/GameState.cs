@@ -1,0 +1,7 @@
+namespace Common
+{
+    public enum GameState
+    {
+        WaitingForConfigure, WaitingForPlayers, Starting, Running, End
+    }
+}

@@ -1,0 +1,7 @@
+namespace MyServer
+{
+    public enum SeatState
+    {
+        Free, Occuped
+    }
+}

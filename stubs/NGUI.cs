@@ -96,7 +96,7 @@ public class Localization : MonoBehaviour
 
 public class UIDragObject : MonoBehaviour
 {
-    public enum DragEffect { None, Momentum, MomentumAndSpring }
+    public enum DragEffect { None, MomentumAndSpring }
 
     public DragEffect dragEffect = DragEffect.MomentumAndSpring;
     public bool restrictWithinPanel;

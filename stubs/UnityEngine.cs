@@ -26,7 +26,7 @@ namespace UnityEngine
         /// <summary>
         /// Runs _action on the main thread at the start of the next frame.
         /// </summary>
-        public static void Post(Action _action) { sArrived.Enqueue(_action); }
+        internal static void Post(Action _action) { sArrived.Enqueue(_action); }
 
         internal static void LoadLevel(int _level)
         {
@@ -354,7 +354,7 @@ namespace UnityEngine
     {
         static readonly System.Random sRandom = new System.Random();
 
-        public static int Range(int _min, int _max) { return _max <= _min ? _min : sRandom.Next(_min, _max); }
+        public static int Range(int _min, int _max) { return sRandom.Next(_min, _max); }
     }
 
     public static class Mathf
@@ -382,13 +382,12 @@ namespace UnityEngine
     public struct Resolution
     {
         public int width;
-        public int height;
     }
 
     public static class Screen
     {
         public static bool fullScreen { get; set; }
-        public static Resolution[] resolutions { get { return new[] { new Resolution { width = 1024, height = 768 } }; } }
+        public static Resolution[] resolutions { get { return new[] { new Resolution { width = 1024 } }; } }
         public static int sleepTimeout { get; set; }
     }
 

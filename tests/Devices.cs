@@ -89,9 +89,17 @@ class Other : IDisposable
 
     public void Do(string _line) { mProcess.StandardInput.WriteLine(_line); }
 
-    public void WaitFor(string _text)
+    /// <summary>
+    /// Waits until the device prints _text, typing _askAgain every half second while it does not.
+    /// </summary>
+    public void WaitFor(string _text, string _askAgain = null)
     {
-        Here.Until(() => { lock (mLines) return mLines.Any(l => l.Contains(_text)); });
+        int frames = 0;
+        Here.Until(() =>
+        {
+            if (_askAgain != null && frames++ % 25 == 0) Do(_askAgain);
+            lock (mLines) return mLines.Any(l => l.Contains(_text));
+        });
     }
 
     public void Dispose()

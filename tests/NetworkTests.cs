@@ -52,8 +52,7 @@ public class NetworkTests
             Until(() => Text("Seat2Name") == "Ann");
             Do("click BackMainMenuBtn");
             ann.WaitFor("OnDisconnectedFromServer");
-            ann.Do("show");
-            ann.WaitFor("Connect: \"Connect\"");
+            ann.WaitFor("Connect: \"Connect\"", "show");
         }
     }
 
@@ -95,8 +94,7 @@ public class NetworkTests
             Do("enter Card1Client/Anim FoldArea");
             Assert.True(card1.GetComponents<TweenPosition>()[1].enabled);
             Do("enter Card2Client/Anim FoldArea");
-            table.Do("show");
-            table.WaitFor("Seat2: sprite -/ RGBA(1.000, 0.000, 0.000");
+            table.WaitFor("Seat2: sprite -/ RGBA(1.000, 0.000, 0.000", "show");
             Assert.Single(Regex.Matches(Text("ConsoleLabel"), "OnClientSendFold"));
 
             table.Do("click DealBtn");

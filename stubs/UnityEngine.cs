@@ -224,6 +224,7 @@ namespace UnityEngine
 
         internal override void Kill()
         {
+            transform.parent = null;
             base.Kill();
             Player.sObjects.Remove(this);
             foreach (Component c in mComponents) c.mDestroyed = true;

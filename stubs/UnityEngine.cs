@@ -18,6 +18,7 @@ namespace UnityEngine
         static readonly Dictionary<int, Action> sScenes = new Dictionary<int, Action>();
         static readonly List<KeyValuePair<Object, float>> sDestroys = new List<KeyValuePair<Object, float>>();
         static readonly ConcurrentQueue<Action> sArrived = new ConcurrentQueue<Action>();
+        static readonly Dictionary<Tuple<Type, string>, MethodInfo> sMessages = new Dictionary<Tuple<Type, string>, MethodInfo>();
         static int sPendingLevel = -1;
         static bool sInFrame;
 
@@ -74,9 +75,9 @@ namespace UnityEngine
 
                 for (int i = sDestroys.Count - 1; i >= 0; i--)
                 {
-                    KeyValuePair<Object, float> d = sDestroys[i];
-                    sDestroys[i] = new KeyValuePair<Object, float>(d.Key, d.Value - _deltaTime);
-                    if (d.Value - _deltaTime <= 0f)
+                    KeyValuePair<Object, float> d = new KeyValuePair<Object, float>(sDestroys[i].Key, sDestroys[i].Value - _deltaTime);
+                    sDestroys[i] = d;
+                    if (d.Value <= 0f)
                     {
                         sDestroys.RemoveAt(i);
                         d.Key.Kill();
@@ -116,11 +117,14 @@ namespace UnityEngine
 
         /// <summary>
         /// Calls the method _name of _b with _arg, or with none as the method takes it. An exception
-        /// is logged and the frame goes on, as in Unity.
+        /// is logged and the frame goes on, as in Unity. The method found for a class is kept, since
+        /// Start and Update are looked up every frame.
         /// </summary>
         internal static void Call(MonoBehaviour _b, string _name, object _arg)
         {
-            MethodInfo m = Find(_b.GetType(), _name, x => x.GetParameters().Length <= 1);
+            Tuple<Type, string> key = Tuple.Create(_b.GetType(), _name);
+            MethodInfo m;
+            if (!sMessages.TryGetValue(key, out m)) sMessages[key] = m = Find(_b.GetType(), _name, x => x.GetParameters().Length <= 1);
             if (m != null) Invoke(_b, m, m.GetParameters().Length == 0 ? null : new[] { _arg });
         }
 

@@ -72,7 +72,7 @@ public static class Device
                 go.GetComponent<UIInput>().text = rest ?? string.Empty;
                 return "ok";
             case "select":
-                if (go.GetComponent<UIPopupList>() == null || rest == null) return Usage;
+                if (go.GetComponent<UIPopupList>() == null || !go.GetComponent<UIPopupList>().items.Contains(rest)) return Usage;
                 go.GetComponent<UIPopupList>().selection = rest;
                 return "ok";
             case "enter":

@@ -50,16 +50,17 @@ public class ClientMainMenuUI : MonoBehaviour
             NetMgr.Ref.ClientNickName = nickNameInput.text;
             error = GameObject.Find("NetMgr").GetComponent<NetMgr>().ConnectClient(ipInputText.text, port);
 
-            // Only the too-many-players error gets its own message. The final line below always
-            // puts the status back to "Connecting..", overwriting any message set here.
+            // Only the too-many-players error gets its own message, and it stays on screen.
             if (error == NetworkConnectionError.TooManyConnectedPlayers)
             {
                 statusText.text = "Error: Too many connected players";
+                return;
             }
         }
         catch (Exception e)
         {
             statusText.text = "Error:" +error + e.ToString();
+            return;
         }
 
         statusText.text = "Connecting..";

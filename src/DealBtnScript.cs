@@ -31,9 +31,10 @@ public class DealBtnScript : MonoBehaviour
 	// Use this for initialization
 	void Start()
 	{
+		if (DealerProgressBar == null) DealerProgressBar = GameObject.FindGameObjectWithTag("DealerProgressBar");
 		if (DealerProgressBar){
-			// The bar is found by tag, not taken from the field. The field only decides whether to
-			// look for it.
+			// The bar is found by tag, not taken from the field. An unassigned field was filled from
+			// the same tag above, so the bar follows the button either way.
 			mProgressBar = GameObject.FindGameObjectWithTag("DealerProgressBar").GetComponent<UIFilledSprite>();
 		}
 

@@ -57,7 +57,7 @@ public class ServerGame : Server {
 		
 		// Assigna el seat del jugador.
 		Seat seat;
-		if (mHistorySeats.ContainsKey(_netPlayer.ipAddress)) {
+		if (mHistorySeats.ContainsKey(_netPlayer.ipAddress) && mHistorySeats[_netPlayer.ipAddress].State == SeatState.Free) {
 			seat = mHistorySeats[_netPlayer.ipAddress];
 		} else {				
 			if (mSeats[1].State == SeatState.Free)
@@ -76,6 +76,7 @@ public class ServerGame : Server {
 
 	public override void OnPlayerDisconnected(NetworkPlayer _player) {
 		
+		base.OnPlayerDisconnected(_player);
 		Debug.Log("Disconnect player " + _player.ipAddress);
 		ClientSpace.InfoPlayer ipFinded = null;
 		

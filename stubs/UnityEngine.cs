@@ -424,6 +424,8 @@ namespace UnityEngine
 
         public Quaternion(float _x, float _y, float _z, float _w) { x = _x; y = _y; z = _z; w = _w; }
 
+        public static Quaternion identity { get { return new Quaternion(0f, 0f, 0f, 1f); } }
+
         /// <summary>
         /// Rotation of _euler degrees about z, then x, then y.
         /// </summary>

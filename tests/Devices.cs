@@ -39,15 +39,15 @@ static class Here
     }
 
     /// <summary>
-    /// Runs frames in real time until _done, as what arrives from the network needs.
+    /// Runs frames of _deltaTime in real time until _done, as what arrives from the network needs.
     /// </summary>
-    public static void Until(Func<bool> _done)
+    public static void Until(Func<bool> _done, float _deltaTime = 0.02f)
     {
         Stopwatch clock = Stopwatch.StartNew();
         while (!_done())
         {
             Assert.True(clock.Elapsed.TotalSeconds < 20, "timed out");
-            Player.Frame(0.02f);
+            Player.Frame(_deltaTime);
             Thread.Sleep(10);
         }
     }

@@ -35,6 +35,7 @@ public class NetworkTests
         {
             Until(() => Text("Seat2Name") == "Ann");
             Do("click DealBtn");
+            ann.Do("wait 3");
             ann.Do("click FoldBtn");
             Until(() => Find("FoldedCards(Clone)") != null);
             Assert.Equal(Color.red, Sprite("Seat2").color);
@@ -94,11 +95,15 @@ public class NetworkTests
             Do("enter Card1Client/Anim FoldArea");
             Assert.True(card1.GetComponents<TweenPosition>()[1].enabled);
             Do("enter Card2Client/Anim FoldArea");
+            Do("click FoldBtn");
             table.WaitFor("Seat2: sprite -/ RGBA(1.000, 0.000, 0.000", "show");
             Assert.Single(Regex.Matches(Text("ConsoleLabel"), "OnClientSendFold"));
 
             table.Do("click DealBtn");
             Until(() => card1.GetComponent<TweenPosition>().enabled);
+            Frames(5, 0.1f);
+            table.Do("click DealBtn");
+            Until(() => card1.GetComponent<TweenPosition>().tweenFactor == 0f, 0f);
         }
     }
 

@@ -92,12 +92,21 @@ public class TableTests
 
         Do("click DealBtn");
         Assert.All(Enumerable.Range(1, 5), i => Assert.Equal("card-back", Sprite("Card" + i).spriteName));
+
+        DealerHoldem dealer = GameMgr.Ref.MyServerGame.Dealer;
+        Assert.Contains(Enumerable.Range(0, 1000), i => { Card last = dealer.ShuffledCards.Peek(); dealer.Shuffle(); return dealer.ShuffledCards.Peek() == last; });
     }
 
-    [Fact]
-    public void TheDealerButtonHeldOnAnOccupiedSeatDealsAndReleasingRestartsTheHold()
+    [Theory]
+    [InlineData(true)]
+    [InlineData(false)]
+    public void TheDealerButtonHeldOnAnOccupiedSeatDealsAndReleasingRestartsTheHold(bool _barAssigned)
     {
-        CreateTable("Normal", 42105);
+        Load();
+        if (!_barAssigned) Find("DealerBtn").GetComponent<DealBtnScript>().DealerProgressBar = null;
+        Do("type Port 42105");
+        Do("click CreateServer");
+        Until(() => Find("PanelServer").active);
         Do("click DebugBtn");
         Do("enter DealerBtn Seat1Collider");
         Frames(15, 0.1f);

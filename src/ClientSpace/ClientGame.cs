@@ -172,13 +172,13 @@ namespace ClientSpace
         }
 
         /// <summary>
-        /// Folds both cards. SendFoldToServer sends only once both flags are false, so the server
-        /// gets one message, from the second call.
+        /// Folds each card that can still fold. SendFoldToServer sends only once both flags are
+        /// false, so the server gets one message, from the last card to fold.
         /// </summary>
         public void FoldCards(bool _sendToServer)
         {
-            FoldCard1(_sendToServer);
-            FoldCard2(_sendToServer);
+            if (mCanFold1) FoldCard1(_sendToServer);
+            if (mCanFold2) FoldCard2(_sendToServer);
 
             UnityAnalytics.CustomEvent("FoldCardsByButton", null); 
         }
@@ -210,8 +210,8 @@ namespace ClientSpace
         // сбор карт после флопа вне рук, возвращает позиции на точку вне стола
         bool CollectCards()
         {
-            // mBoardCards holds both cards only once the second tween has started. Indexing [1]
-            // assumes both are there.
+            // mBoardCards holds card 2 only once its tween has started, so card 2 is reset
+            // through its own object.
             if (mBoardCards.Count > 0)
             {
                 // Folding locally here does not notify the server.
@@ -219,7 +219,7 @@ namespace ClientSpace
                 if (mCanFold2) FoldCard2(false);
 
                 TweenPosition target1 = mBoardCards[0].GetComponentInChildren<TweenPosition>();
-                TweenPosition target2 = mBoardCards[1].GetComponentInChildren<TweenPosition>();
+                TweenPosition target2 = mCard2GameObject.GetComponentInChildren<TweenPosition>();
 
                 target1.Reset();
                 target1.Sample(target1.tweenFactor, false);

@@ -57,7 +57,7 @@ namespace MyServer {
 			Card card;
 			
 			foreach (Card c in mCards.ToArray()) {
-                num2 = UnityEngine.Random.Range(0, mCards.Count - 1);
+                num2 = UnityEngine.Random.Range(0, mCards.Count);
                 card = mCards[num2];
 				mCards[num2] = mCards[count];
 				mCards[count] = card;
@@ -277,7 +277,7 @@ namespace MyServer {
 				rotations[1].Reset();
 				rotations[0].Sample(rotations[0].tweenFactor, false);
 				rotations[1].Sample(rotations[1].tweenFactor, false);
-				mBoardCards[i].Visual.Image.gameObject.transform.rotation = new UnityEngine.Quaternion(0.0f,0.0f,0.0f,0.0f);
+				mBoardCards[i].Visual.Image.gameObject.transform.rotation = UnityEngine.Quaternion.identity;
 				
 				i++;
 

@@ -26,6 +26,14 @@ static class Here
     {
         Load();
         Do("click " + _blind);
+        OpenTable(_port.ToString());
+    }
+
+    /// <summary>
+    /// Types _port on the loaded main menu, creates the table and waits for its panel.
+    /// </summary>
+    public static void OpenTable(string _port)
+    {
         Do("type Port " + _port);
         Do("click CreateServer");
         Until(() => Find("PanelServer").active);

@@ -30,9 +30,7 @@ public class TableTests
     public void APortThatIsEmptyOrNotANumberFallsBackTo42001(string _port)
     {
         Load();
-        Do("type Port " + _port);
-        Do("click CreateServer");
-        Until(() => Find("PanelServer").active);
+        OpenTable(_port);
         Assert.Equal("42001", Input("Port"));
         new TcpClient("127.0.0.1", 42001).Close();
     }
@@ -104,9 +102,7 @@ public class TableTests
     {
         Load();
         if (!_barAssigned) Find("DealerBtn").GetComponent<DealBtnScript>().DealerProgressBar = null;
-        Do("type Port 42105");
-        Do("click CreateServer");
-        Until(() => Find("PanelServer").active);
+        OpenTable("42105");
         Do("click DebugBtn");
         Do("enter DealerBtn Seat1Collider");
         Frames(15, 0.1f);

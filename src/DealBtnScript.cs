@@ -49,7 +49,7 @@ public class DealBtnScript : MonoBehaviour
 		if (mHasCollide && mCanDeal){
 			mCurrentTimeInCollision += Time.deltaTime;
 			// Fraction of the hold completed. For example, 1 second of 2 gives a fill of 0.5.
-			mProgressBar.fillAmount = mCurrentTimeInCollision * 1.0f / MinTimeForDeal;
+			mProgressBar.fillAmount = mCurrentTimeInCollision / MinTimeForDeal;
 			if (mCurrentTimeInCollision >= MinTimeForDeal && mCanDeal){
 
 				ServerGame game = (ServerGame)FindObjectOfType(typeof(ServerGame));
@@ -67,26 +67,22 @@ public class DealBtnScript : MonoBehaviour
 		
 		if (position.x > xmax){
 			position.x = xmax;
-			Vector3 pos2 = UICamera.currentCamera.ScreenToWorldPoint(position);
-			this.gameObject.transform.position = pos2;
+			this.gameObject.transform.position = UICamera.currentCamera.ScreenToWorldPoint(position);
 		}
 
 		if (position.x < (xmin)){
 			position.x = (xmin);
-			Vector3 pos2 = UICamera.currentCamera.ScreenToWorldPoint(position);
-			this.gameObject.transform.position = pos2;
+			this.gameObject.transform.position = UICamera.currentCamera.ScreenToWorldPoint(position);
 		}
 
 		if (position.y > ymax){
 			position.y = ymax;
-			Vector3 pos2 = UICamera.currentCamera.ScreenToWorldPoint(position);
-			this.gameObject.transform.position = pos2;
+			this.gameObject.transform.position = UICamera.currentCamera.ScreenToWorldPoint(position);
 		}
 		
 		if (position.y < ymin){
 			position.y = ymin;
-			Vector3 pos2 = UICamera.currentCamera.ScreenToWorldPoint(position);
-			this.gameObject.transform.position = pos2;
+			this.gameObject.transform.position = UICamera.currentCamera.ScreenToWorldPoint(position);
 		}
 
 		UpdateComponentsPositions();

@@ -93,7 +93,7 @@ public class NetMgr : MonoBehaviour {
     if (UnityEngine.Debug.isDebugBuild)
     {
       mMessageLog = message;
-      UILabel label = GameObject.Find("ConsoleLabel").GetComponent<UILabel>() as UILabel;
+      UILabel label = GameObject.Find("ConsoleLabel").GetComponent<UILabel>();
       label.GetComponent<UITextList>().Add(mMessageLog);
     }
   }

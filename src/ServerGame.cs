@@ -162,8 +162,7 @@ public class ServerGame : Server {
 			}
 		}
 
-		int remainingseats = UnityEngine.Random.Range(0, RemainingSeats.Count);
-		return RemainingSeats[remainingseats];
+		return RemainingSeats[UnityEngine.Random.Range(0, RemainingSeats.Count)];
 
 	}
 

@@ -26,12 +26,12 @@ namespace Common
                     // not recurse.
                     GameMgr.Ref.CurrentGameState = GameState.WaitingForConfigure;
 
-                    SoundMgr = GameObject.Find("SoundMgr").GetComponent<SoundMgr>() as SoundMgr;
+                    SoundMgr = GameObject.Find("SoundMgr").GetComponent<SoundMgr>();
 
 
-                    UIAtlas cardbackAtlas = Resources.Load("Atlas/" + Globals.CardBackAtlasName, typeof(UIAtlas)) as UIAtlas;
-                    UIAtlas cardAtlas1 = Resources.Load("Atlas/" + Globals.CardAtlas1, typeof(UIAtlas)) as UIAtlas;
-                    UIAtlas cardAtlas2 = Resources.Load("Atlas/" + Globals.CardAtlas2, typeof(UIAtlas)) as UIAtlas;
+                    Resources.Load("Atlas/" + Globals.CardBackAtlasName, typeof(UIAtlas));
+                    Resources.Load("Atlas/" + Globals.CardAtlas1, typeof(UIAtlas));
+                    Resources.Load("Atlas/" + Globals.CardAtlas2, typeof(UIAtlas));
                 }
                 return instance;
             }
@@ -85,7 +85,7 @@ namespace Common
             }
 
             _rootNetMgr.AddComponent<ClientGame>();
-            MyServerGame = _rootNetMgr.AddComponent<ServerGame>() as ServerGame;
+            MyServerGame = _rootNetMgr.AddComponent<ServerGame>();
 
 
             _rootNetMgr.GetComponent<ServerGame>().Init(HoldemGame);
@@ -111,7 +111,7 @@ namespace Common
             // the shared NetworkView setup relies on.
             _rootNetMg.AddComponent<ServerGame>();
 
-            MyClientGame = _rootNetMg.AddComponent<ClientGame>() as ClientGame;
+            MyClientGame = _rootNetMg.AddComponent<ClientGame>();
             _rootNetMg.GetComponent<ClientGame>().Init( HoldemGame );
         }
     }

@@ -132,8 +132,8 @@ namespace MyServer {
 			sprite = Card3.GetComponent<UISprite>();
             sprite.enabled = true;
 			card3.Visual.Image = sprite;
-			TweenPosition tween2 = Card3.GetComponent<TweenPosition>();
-			tween2.enabled = true;
+			tween = Card3.GetComponent<TweenPosition>();
+			tween.enabled = true;
 
 
 			mBoardCards.Add(card1);

@@ -8,11 +8,9 @@ namespace MyServer{
 		
         public string VisualName {
             get {
-				string visualname = string.Empty;
                 GameObject label_object = mVisualSeat.GetComponentInChildren<UILabel>().gameObject;
                 UILabel name_label = label_object.GetComponent<UILabel>();
-                visualname = name_label.text;
-                return visualname;
+                return name_label.text;
 
             } set {
                 GameObject label_object = mVisualSeat.GetComponentInChildren<UILabel>().gameObject;

@@ -182,16 +182,16 @@ public class ServerBoardUI : MonoBehaviour
     /// </summary>
     /// <param name="_seconds">Number in seconds</param>
     public void SetBlindsTime(int _seconds) {
-        int minutees = _seconds / 60;
-        int seconds = _seconds - (minutees * 60);
-        if (seconds >= 10 && minutees >= 10) {
-            blindsTime.text = minutees + ":" + seconds;
-        } else if (seconds < 10 && minutees < 10) {
-            blindsTime.text = "0"+ minutees +":0" + seconds;
-        } else if (seconds >= 10 && minutees < 10) {
-            blindsTime.text = "0" + minutees +":"+ seconds;
-        } else if (seconds < 10 && minutees >= 10) {
-            blindsTime.text = minutees + ":0" + seconds;
+        int minutes = _seconds / 60;
+        int seconds = _seconds - (minutes * 60);
+        if (seconds >= 10 && minutes >= 10) {
+            blindsTime.text = minutes + ":" + seconds;
+        } else if (seconds < 10 && minutes < 10) {
+            blindsTime.text = "0"+ minutes +":0" + seconds;
+        } else if (seconds >= 10 && minutes < 10) {
+            blindsTime.text = "0" + minutes +":"+ seconds;
+        } else if (seconds < 10 && minutes >= 10) {
+            blindsTime.text = minutes + ":0" + seconds;
         }
     }
 

@@ -78,20 +78,20 @@ public class ServerGame : Server {
 		
 		base.OnPlayerDisconnected(_player);
 		Debug.Log("Disconnect player " + _player.ipAddress);
-		ClientSpace.InfoPlayer ipFinded = null;
+		ClientSpace.InfoPlayer found = null;
 		
-		foreach (ClientSpace.InfoPlayer ip in mPokerPlayers) {
+		foreach (ClientSpace.InfoPlayer infoPlayer in mPokerPlayers) {
 			
-			if (_player.guid == ip.NetPlayer.guid) {
-				ipFinded = ip;
+			if (_player.guid == infoPlayer.NetPlayer.guid) {
+				found = infoPlayer;
 			}
 		}
 		
-		if (ipFinded == null) return;
+		if (found == null) return;
 
-		ipFinded.Seat.State = SeatState.Free;
+		found.Seat.State = SeatState.Free;
 		
-		mPokerPlayers.Remove(ipFinded);
+		mPokerPlayers.Remove(found);
 	}
 
     #endregion
@@ -118,9 +118,9 @@ public class ServerGame : Server {
 	public void OnClientSendClientNickName(NetworkPlayer _netPlayer, string _nickName) {
 
 		Debug.Log("NickName " + _nickName + " received");
-		foreach(ClientSpace.InfoPlayer ip in mPokerPlayers) {
-			if (_netPlayer.guid == ip.NetPlayer.guid) {
-				ip.Seat.VisualName = _nickName;
+		foreach(ClientSpace.InfoPlayer infoPlayer in mPokerPlayers) {
+			if (_netPlayer.guid == infoPlayer.NetPlayer.guid) {
+				infoPlayer.Seat.VisualName = _nickName;
 			}
 		}		
 	}
@@ -131,9 +131,9 @@ public class ServerGame : Server {
 		ServerBoardUI boardUI = GameObject.Find("PanelServer").GetComponent<ServerBoardUI>();
 		boardUI.CreateFoldedCards();
 
-		foreach(ClientSpace.InfoPlayer ip in mPokerPlayers) {
-			if (_netPlayer.guid == ip.NetPlayer.guid) {
-				ip.Fold();
+		foreach(ClientSpace.InfoPlayer infoPlayer in mPokerPlayers) {
+			if (_netPlayer.guid == infoPlayer.NetPlayer.guid) {
+				infoPlayer.Fold();
 			}
 		}
 	}

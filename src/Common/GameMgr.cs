@@ -99,7 +99,7 @@ namespace Common
         /// looked up locally. This only works if both sides build their cards in the same order
         /// from the same NextCardId start.
         /// </summary>
-        public   void CreateClientGame(GameObject _rootNetMg)
+        public   void CreateClientGame(GameObject _rootNetMgr)
         {
             NGUITools.SetActive(NetMgr.Ref.panelClientGame.gameObject, true);
             NGUITools.SetActive(NetMgr.Ref.panelClientMainMenu.gameObject, false);
@@ -109,10 +109,10 @@ namespace Common
 
             // A ServerGame component is added alongside the ClientGame on the same object, which
             // the shared NetworkView setup relies on.
-            _rootNetMg.AddComponent<ServerGame>();
+            _rootNetMgr.AddComponent<ServerGame>();
 
-            MyClientGame = _rootNetMg.AddComponent<ClientGame>();
-            _rootNetMg.GetComponent<ClientGame>().Init( HoldemGame );
+            MyClientGame = _rootNetMgr.AddComponent<ClientGame>();
+            _rootNetMgr.GetComponent<ClientGame>().Init( HoldemGame );
         }
     }
 }

@@ -53,13 +53,13 @@ namespace MyServer {
 
 		public void Shuffle() {
 			
-			int count = 0, num2 = 0;
+			int count = 0, randomIndex = 0;
 			Card card;
 			
 			foreach (Card c in mCards.ToArray()) {
-                num2 = UnityEngine.Random.Range(0, mCards.Count);
-                card = mCards[num2];
-				mCards[num2] = mCards[count];
+                randomIndex = UnityEngine.Random.Range(0, mCards.Count);
+                card = mCards[randomIndex];
+				mCards[randomIndex] = mCards[count];
 				mCards[count] = card;
 
 				count++;
@@ -266,7 +266,7 @@ namespace MyServer {
 			// Collect board cards
 			UnityEngine.Debug.Log("collectCards");
 			int i = 0;
-			foreach (Card visual in mBoardCards) {
+			foreach (Card card in mBoardCards) {
 
                 TweenPosition tweenPos = mBoardCards[i].Visual.Image.gameObject.GetComponent<TweenPosition>();
 				tweenPos.Reset();

@@ -8,7 +8,7 @@ public static class Scene
 
     public static void Build()
     {
-        sBack = Resources.Load("Atlas/CardsAndBack", typeof(UIAtlas)) as UIAtlas;
+        sBack = Resources.Load("Atlas/" + Common.Globals.CardBackAtlasName, typeof(UIAtlas)) as UIAtlas;
 
         Label("ConsoleLabel", null, string.Empty).gameObject.AddComponent<UITextList>();
 
